@@ -10,6 +10,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using System.Reflection;
+using AdType = OBTAVEL.ADS.Core.AdType;
 
 namespace OBTAVEL
 {

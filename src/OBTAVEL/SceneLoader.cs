@@ -51,7 +51,7 @@ namespace OBTAVEL
     public static void OverrideBannerSettings (bool? visible = null, AdPosition pos = AdPosition.NONE, AdSize size = null)
     {
       // With no banner receiver registered, the override is dropped without any error.
-      var admob_banner = ServiceFade.FindReceiver<SmallBannerLifecycle>();
+      var admob_banner = ServiceFade.FindReceiver<SmallBannerAdLifecycle>();
       if (admob_banner != null)
         admob_banner.OverrideSettings(visible, pos, size);
     }
@@ -61,7 +61,7 @@ namespace OBTAVEL
     /// </summary>
     public static void OverrideNativeSettings (bool? visible = null, AdPosition pos = AdPosition.NONE, AdSize size = null)
     {
-      var admob_banner = ServiceFade.FindReceiver<NativeBannerLifecycle>();
+      var admob_banner = ServiceFade.FindReceiver<NativeBannerAdLifecycle>();
       if (admob_banner != null)
         admob_banner.OverrideSettings(visible, pos, size);
     }

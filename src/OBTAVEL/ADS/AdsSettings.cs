@@ -188,7 +188,7 @@ namespace OBTAVEL.ADS
 			NextFrameCall.SavePrefs();
 		}
 
-		public static void ReadFromString(this float target, string val)
+		public static void ReadFromString(this ref float target, string val)
 		{
 			float f;
 			if (float.TryParse(val, out f))
@@ -197,7 +197,7 @@ namespace OBTAVEL.ADS
 			}
 		}
 
-		public static void ReadFromString(this bool target, string val)
+		public static void ReadFromString(this ref bool target, string val)
 		{
 			bool f;
 			if (!string.IsNullOrEmpty(val) && bool.TryParse(val, out f))
@@ -206,7 +206,7 @@ namespace OBTAVEL.ADS
 			}
 		}
 
-		public static void ReadFromString(this int target, string val)
+		public static void ReadFromString(this ref int target, string val)
 		{
 			int i;
 			if (!string.IsNullOrEmpty(val) && int.TryParse(val, out i))

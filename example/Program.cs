@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The start: registers the game's scenes with the engine stand-in, loads the first one and hands the
+/// engine standard input, one device event a line (see README).
+/// </summary>
+public static class Program
+{
+    public static void Main()
+    {
+        GameScenes.Register();
+        SceneManager.LoadScene("MainMenu");
+        Engine.Run(Console.In, Console.Out);
+    }
+}

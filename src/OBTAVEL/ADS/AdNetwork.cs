@@ -1,0 +1,10 @@
+namespace OBTAVEL.ADS
+{
+	public enum AdNetwork
+	{
+		HighGoogleAds,
+		MidGoogleAds,
+		HomeAds,
+		Mediation
+	}
+}

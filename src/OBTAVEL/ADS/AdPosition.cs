@@ -1,0 +1,11 @@
+namespace OBTAVEL.ADS
+{
+	public enum AdPosition
+	{
+		NONE,
+		Инструменты,
+		Справа,
+		Снизу,
+		Слева
+	}
+}

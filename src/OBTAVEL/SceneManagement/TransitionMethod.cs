@@ -1,0 +1,8 @@
+namespace OBTAVEL.SceneManagement
+{
+	public enum TransitionMethod
+	{
+		Fade,
+		A
+	}
+}

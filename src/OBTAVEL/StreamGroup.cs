@@ -1,0 +1,9 @@
+namespace OBTAVEL
+{
+	public enum StreamGroup
+	{
+		MUSIC,
+		FX,
+		VOICE
+	}
+}

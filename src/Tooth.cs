@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class Tooth : MonoBehaviour
+{
+    [SerializeField] private SealState _sealPatch;
+
+    public bool HasSeal { get; private set; }
+    public bool HasBadGum { get; private set; } = true;
+
+    private void Awake()
+    {
+        // The patch stays hidden until the probe seals it.
+        if (_sealPatch != null)
+        {
+            _sealPatch.Activate(this);
+        }
+    }
+
+    public void AddSeal()
+    {
+        HasSeal = true;
+    }
+
+    public void CureGum()
+    {
+        HasBadGum = false;
+    }
+}
