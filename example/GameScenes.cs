@@ -264,8 +264,8 @@ public static class GameScenes
         {
             _badGumTeeth = new List<Tooth> { tooth1 }, _sealTeeth = new List<Tooth> { tooth2 },
             _anesthesiaPoints = new List<ParticleSystem> { pointParticles }, _smellsClouds = new List<SmellsCloud> { smell },
-            _instruments = new BaseInstrument[] { local, global, sealProbe, material, sprayEnabler, toothbrush },
-            _anchors = new[] { localAnchor, globalAnchor, probeAnchor, jarAnchor, sprayAnchor, brushAnchor },
+            _instruments = new BaseInstrument[] { local, global, sprayEnabler, sealProbe, material, toothbrush },
+            _anchors = new[] { localAnchor, globalAnchor, sprayAnchor, probeAnchor, jarAnchor, brushAnchor },
         });
     }
 }

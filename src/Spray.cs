@@ -163,7 +163,7 @@ public class Spray : MonoBehaviour
         // treatment is still enabled.
         _collider.enabled = false;
         Vector3 startPos = transform.position;
-        Vector3 returnPos = transform.TransformVector(_startPosition);
+        Vector3 returnPos = _startParent.TransformPoint(_startPosition);
         float movingDuration = GetMovingDuration(startPos, returnPos, _speedOfReturn);
         transform.DOLocalMove(_startPosition, movingDuration).SetEase(Ease.Linear)
             .OnComplete(() =>

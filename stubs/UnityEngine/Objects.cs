@@ -87,6 +87,9 @@ namespace UnityEngine
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
         public bool CompareTag(string t) => tag == t;
+
+        /// <summary>The active object of that name (the newest, if several).</summary>
+        public static GameObject Find(string name) => Engine.Find(name);
     }
 
     public class Component : Object
