@@ -29,7 +29,7 @@ namespace OBTAVEL.SceneManagement
 					CanvasConstructor.CreateCanvas("ServiceFade", RenderMode.ScreenSpaceOverlay, out root).sortingOrder = 1000;
 					DontDestroyOnLoad(root.gameObject);
 					instance = root.gameObject.AddComponent<ServiceFade>();
-					var screen = new CanvasConstructor("Cover", root);
+					var screen = new CanvasConstructor("Fade", root);
 					instance.cover = screen.baseObject.AddComponent<Image>();
 					instance.cover.color = Color.clear;
 					Text loading = screen.AddText(screen.baseTran, Vector2.zero, Vector2.one, 0f);
