@@ -22,7 +22,7 @@ namespace OBTAVEL.ADS
 		const string rewarded_param = "MEDIATION_REWARDED_ID";
 
 		static List<GoogleAdsProvider> providers = new List<GoogleAdsProvider>();
-		static BannerView smallBanner;
+		internal static BannerView smallBanner;
 		internal static BannerView nativeBanner;
 		static RewardedAd rewarded;
 		static float lastInterstitialTime = float.NegativeInfinity;

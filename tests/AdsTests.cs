@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using OBTAVEL;
+using OBTAVEL.ADS;
+using OBTAVEL.ADS.Core;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Sdk = GoogleMobileAds.Api;
+using AdType = OBTAVEL.ADS.Core.AdType;
+
+public class AdsTests : EngineTest
+{
+    int interstitials;
+
+    public AdsTests()
+    {
+        Load("MainMenu");
+        Engine.Step();
+        ManagerGoogle.OnInterstitialClosed += Count;
+    }
+
+    void Count() => interstitials++;
+
+    public new void Dispose()
+    {
+        ManagerGoogle.OnInterstitialClosed -= Count;
+        base.Dispose();
+    }
+
+    static string AdsInfo => Find<RectTransform>("Last Ad Info").GetComponentsInChildren<Text>()[0].text;
+    static string InterInfo => Find<RectTransform>("Last Ad Info").GetComponentsInChildren<Text>()[1].text;
+    static string RewardedInfo => Find<RectTransform>("Last rewarded Info").GetComponentsInChildren<Text>()[0].text;
+
+    [Fact]
+    public void ProvidersLoadTheirBannerAndInterstitialAndAnEmptyIdFailsWithItsError()
+    {
+        foreach (var network in new[] { AdNetwork.HighGoogleAds, AdNetwork.MidGoogleAds, AdNetwork.HomeAds })
+        {
+            Assert.True(AdsInterop.manager.IsAdLoaded(network, AdType.Banner));
+            Assert.True(AdsInterop.manager.IsAdLoaded(network, AdType.Interstitial));
+        }
+        Assert.Equal(new HighGoogleAdsProvider().GetNetworkType(), AdNetwork.HighGoogleAds);
+        Assert.Equal(new[] { "MIDGAD_BANNER_ID", "MIDGAD_INTERSTITIAL_ID" }, new MidGoogleAdsProvider().GetNecessaryParams());
+        Assert.Equal(AdNetwork.HomeAds, new HomeAdsProvider().GetNetworkType());
+
+        var mid = OBTAVELSettings.settings.ads_provider_settings[2];
+        try
+        {
+            mid.value = "DEMO_VIDEO";
+            Engine.Reset();
+            Engine.Step();
+            Engine.Step();
+        }
+        finally { mid.value = "DEMO"; }
+        Assert.False(AdsInterop.manager.IsAdLoaded(AdNetwork.MidGoogleAds, AdType.Banner));
+        Assert.Equal("No ad unit id", AdsInterop.manager.GetCurrentErrorMessage(AdNetwork.MidGoogleAds, AdType.Banner));
+        Assert.Contains("Error: MidGoogleAds: No ad unit id", Engine.Log);
+        HiddenInformation.ShowWindow();
+        Assert.Contains("<color=#ff0000ff>MidGoogleAds</color>[No ad unit id];", Find<Text>("Text").text);
+    }
+
+    [Fact]
+    public void DiagnosticsWindowShowsAdsAndTheirStatus()
+    {
+        HiddenInformation.ShowWindow();
+        var statusText = Find<Text>("Text");
+        var status = statusText.text;
+        Assert.StartsWith("--- Banner ---\n<color=#008000ff>HighGoogleAds</color>(StandInAdapter); ", status);
+        Assert.Contains("--- Rewarded ---\n<color=#008000ff>Mediation</color>(StandInAdapter); ", status);
+
+        Play("click Show Interstitial");
+        Assert.Null(GameObject.Find("Scroll View"));
+        Assert.Contains("<color=#ff0000ff>HighGoogleAds</color>; <color=#008000ff>MidGoogleAds", statusText.text);
+        Play("wait 0.1");
+        Assert.Equal(1, interstitials);
+        Assert.Equal("Last Inter: HighGoogleAds( StandInAdapter)", InterInfo);
+
+        Play("click Home/Commercial", "click Show Interstitial", "wait 0.1");
+        Assert.Equal(AdNetwork.HomeAds, AdsManager.GetLastInterNetwork());
+        Play("click Home/Commercial", "click Show Rewarded", "wait 0.1");
+        Assert.Equal("Last Rewarded: Success (StandInAdapter)", RewardedInfo);
+        Play("click Home/Commercial", "click Show Rewarded");
+        Assert.Equal("Last Rewarded: Fail (StandInAdapter)", RewardedInfo);
+
+        Play("click Home/Commercial", "click Show Small", "click Left Small");
+        Assert.True(ManagerGoogle.smallBanner.IsShown);
+        Assert.Equal(Sdk.AdPosition.BottomLeft, ManagerGoogle.smallBanner.Position);
+        Play("click Hide Small", "click Banner/Native", "click Show Small", "click Right Small");
+        Assert.False(ManagerGoogle.smallBanner.IsShown);
+        Assert.True(ManagerGoogle.nativeBanner.IsShown);
+        Assert.Equal(Sdk.AdPosition.BottomRight, ManagerGoogle.nativeBanner.Position);
+        Play("click Center Small", "click Hide Small");
+        Assert.Equal(Sdk.AdPosition.Bottom, ManagerGoogle.nativeBanner.Position);
+        Assert.False(ManagerGoogle.nativeBanner.IsShown);
+    }
+
+    [Fact]
+    public void PurchaseToggleTurnsAdsOffAndItsCancelTurnsThemOn()
+    {
+        HiddenInformation.ShowWindow();
+        Assert.Equal("ADS: True", AdsInfo);
+        Play("click disable_ads");
+        Assert.True(OBTAVEL.IAP.BillingManagerBase.IsProductPurchased("disable_ads"));
+        Assert.Equal(1, PlayerPrefs.GetInt("AdmobDisabled"));
+        Assert.Equal("ADS: False", AdsInfo);
+        OBTAVEL.SceneLoader.SimulateTransition(null);
+        Play("click Close", "wait 2");
+        Assert.True(LevelBuyManager.instance.wasPaid);
+        Assert.Equal(0, interstitials);
+
+        HiddenInformation.ShowWindow();
+        Assert.True(Find<Toggle>("disable_ads").isOn);
+        Play("click disable_ads");
+        Assert.False(OBTAVEL.IAP.BillingManagerBase.IsProductPurchased("disable_ads"));
+        Assert.True(ManagerGoogle.IsAdmobEnabled());
+        Assert.Equal("ADS: True", AdsInfo);
+    }
+
+    [Fact]
+    public void TransitionsShowOneInterstitialAnIntervalAndNoneWhileAdsAreOff()
+    {
+        OBTAVEL.SceneLoader.SimulateTransition(null);
+        Engine.Wait(1.1f);
+        OBTAVEL.SceneLoader.SimulateTransition(null);
+        Engine.Wait(1.1f);
+        Assert.Equal(1, interstitials);
+        Assert.Equal(AdNetwork.HighGoogleAds, AdsManager.GetLastInterNetwork());
+
+        Engine.Wait(ManagerGoogle.interstitialInterval);
+        ManagerGoogle.ResetLastInterstitialTime();
+        OBTAVEL.SceneLoader.SimulateTransition(null);
+        Engine.Wait(1.1f);
+        Assert.Equal(1, interstitials);
+
+        Engine.Wait(ManagerGoogle.interstitialInterval);
+        ManagerGoogle.SetAdsEnabled(false);
+        OBTAVEL.SceneLoader.SimulateTransition(null);
+        Engine.Wait(1.1f);
+        Assert.Equal(1, interstitials);
+        ManagerGoogle.SetAdsEnabled(true);
+        OBTAVEL.SceneLoader.SimulateTransition(null, false);
+        Engine.Wait(1.1f);
+        Assert.Equal(1, interstitials);
+        OBTAVEL.SceneLoader.SimulateTransition(null);
+        Engine.Wait(1.1f);
+        Assert.Equal(2, interstitials);
+    }
+
+    [Fact]
+    public void CommercialInterstitialsComeInTheSettingsOrderOfTheReadyProviders()
+    {
+        Assert.True(ManagerGoogle.ShowInterstitial(false));
+        Assert.Equal(AdNetwork.HighGoogleAds, AdsManager.GetLastInterNetwork());
+        Assert.True(ManagerGoogle.ShowInterstitial(false));
+        Assert.Equal(AdNetwork.MidGoogleAds, AdsManager.GetLastInterNetwork());
+        Assert.False(ManagerGoogle.ShowInterstitial(false));
+        Engine.Step();
+        Engine.Step();
+        Assert.True(ManagerGoogle.ShowInterstitial(false));
+        Assert.Equal(AdNetwork.HighGoogleAds, AdsManager.GetLastInterNetwork());
+    }
+
+    [Fact]
+    public void BannerOverridesApplyWhenTheNextSceneHasLoaded()
+    {
+        OBTAVEL.SceneLoader.OverrideBannerSettings(true, AdPosition.Слева);
+        OBTAVEL.SceneLoader.OverrideNativeSettings(true, AdPosition.Справа);
+        Assert.Null(ManagerGoogle.smallBanner);
+        OBTAVEL.SceneLoader.SwitchToScene(Scenes.Treatment);
+        Engine.Wait(0.6f);
+        Assert.True(ManagerGoogle.smallBanner.IsShown);
+        Assert.Equal(Sdk.AdPosition.BottomLeft, ManagerGoogle.smallBanner.Position);
+        Assert.Equal(Sdk.AdPosition.BottomRight, ManagerGoogle.nativeBanner.Position);
+
+        OBTAVEL.SceneLoader.OverrideBannerSettings(false);
+        OBTAVEL.SceneLoader.OverrideNativeSettings(null, AdPosition.Снизу);
+        OBTAVEL.SceneLoader.SwitchToScene(Scenes.MainMenu);
+        Engine.Wait(0.6f);
+        Assert.False(ManagerGoogle.smallBanner.IsShown);
+        Assert.True(ManagerGoogle.nativeBanner.IsShown);
+        Assert.Equal(Sdk.AdPosition.Bottom, ManagerGoogle.nativeBanner.Position);
+    }
+
+    [Fact]
+    public void ReadFromStringReadsIntoItsTargetOnlyWhatParses()
+    {
+        float f = 1;
+        bool b = false;
+        int i = 1;
+        f.ReadFromString("2.5");
+        b.ReadFromString("true");
+        i.ReadFromString("42");
+        Assert.Equal((2.5f, true, 42), (f, b, i));
+        f.ReadFromString("x");
+        b.ReadFromString("");
+        i.ReadFromString("4.2");
+        Assert.Equal((2.5f, true, 42), (f, b, i));
+    }
+}
