@@ -1,0 +1,93 @@
+using System.IO;
+using OBTAVEL.ADS.TargetAd;
+using OBTAVEL.ADS.TargetAd.Android;
+using UnityEngine;
+using Xunit;
+using DummyAdapter = OBTAVEL.ADS.TargetAd.Dummy.InterstitialAdapter;
+
+public class TargetAdTests : EngineTest
+{
+    [Fact]
+    public void JavaAdapterIsToldEachStepOfItsHouseInterstitial()
+    {
+        Engine.Step();
+        Assert.Contains(InterstitialAdapter.nativeClass + ".setHandler(" + typeof(UnityInterstitialHandler).FullName + ")", Engine.JavaCalls);
+        var handler = new UnityInterstitialHandler();
+        int first = TargetAdManager.LoadInterstitial(new AdapterHandler(new DummyAdapter(), new ServerParams()));
+        Engine.JavaCalls.Clear();
+
+        handler.Invoke("LoadInterstitial", new object[] { new AndroidJavaObject("java.Adapter"), "{\"delay\": 2}" });
+        handler.Invoke("LoadInterstitial", new object[] { new AndroidJavaObject("java.Other"), "" });
+        Assert.Equal(new[] { "java.Adapter.new()", "java.Adapter.onInterAdLoaded()", "java.Other.new()", "java.Other.onInterAdLoaded()" }, Engine.JavaCalls);
+
+        handler.Invoke("ShowInterstitial", new object[] { first + 1 });
+        Assert.Equal("java.Adapter.onInterAdOpened()", Engine.JavaCalls[4]);
+        Engine.Wait(1.5f);
+        Assert.Null(GameObject.Find("Close Ad"));
+        Engine.Wait(0.6f);
+        Engine.Click("Close Ad");
+        Assert.Null(GameObject.Find("HouseAd"));
+        handler.Invoke("Destroy", new object[] { first + 1 });
+        Assert.Equal(new[] { "java.Adapter.onInterAdClosed()", "java.Adapter.dispose()" }, Engine.JavaCalls.GetRange(5, 2));
+        handler.Invoke("Destroy", new object[] { first + 2 });
+        Assert.Equal("java.Other.dispose()", Engine.JavaCalls[7]);
+    }
+
+    [Fact]
+    public void DummyAdapterRaisesTheActionsThatAreSet()
+    {
+        string steps = "";
+        var adapter = new DummyAdapter { OnLoaded = () => steps += "loaded ", OnOpen = () => steps += "open ", OnClick = () => steps += "click " };
+        int id = TargetAdManager.LoadInterstitial(new AdapterHandler(adapter, TargetAdManager.ParseServerParams("{\"delay\": 0}")));
+        TargetAdManager.ShowInterstitial(id);
+        Engine.Step();
+        Engine.Click("House Ad");
+        adapter.OnClosed = () => steps += "closed";
+        Engine.Click("Close Ad");
+        adapter.OnInterAdFailedToLoad(3);
+        TargetAdManager.Destroy(id);
+        Assert.Equal("loaded open click closed", steps);
+    }
+
+    [Fact]
+    public void ServerParamsDefaultAndHtmlCodesAreRemoved()
+    {
+        var server = new ServerParams();
+        Assert.Equal((5, AdContent.Any, ModelType.Interstitial), (server.delay, server.content, server.model));
+        Assert.Equal("AB C", FTPAppContent.UnencodeHtml("A&#38;B&#x20; C"));
+        Assert.Equal("AB&#38 C", FTPAppContent.UnencodeHtml("A&#1;B&#38 C"));
+    }
+
+    [Fact]
+    public void BadServerParamsGiveTheDefaultsAndAnUnknownModelIsIgnored()
+    {
+        var parsed = TargetAdManager.ParseServerParams("{\"delay\": \"soon\"");
+        Assert.Equal(5, parsed.delay);
+        Assert.Contains(Engine.Log, line => line.StartsWith("Error: TargetAdManager: bad server params"));
+        Assert.Equal("main", TargetAdManager.ParseServerParams("{\"group\": \"main\"}").group);
+        Assert.Equal(5, TargetAdManager.ParseServerParams("null").delay);
+
+        TargetAdManager.ShowInterstitial(-1);
+        TargetAdManager.Destroy(-1);
+        Assert.Null(GameObject.Find("HouseAd"));
+    }
+}
+
+public class StartTests
+{
+    [Fact]
+    public void TheStartShowsTheMainMenu()
+    {
+        Engine.Reset(Path.Combine(Path.GetTempPath(), "prefs-start.json"));
+        var output = new StringWriter();
+        System.Console.SetIn(new StringReader("show\nclick BtnSettings\nwait 1\nshow\nfly\n"));
+        System.Console.SetOut(output);
+        try { Program.Main(); }
+        finally { System.Console.SetOut(new StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true }); }
+        var shown = output.ToString();
+        Assert.StartsWith("scene: MainMenu\nCanvas at (0, 0)\n  BtnPause at (800, 450) | image\n  BtnPlay at (0, -300) | image | button\n", shown);
+        Assert.Contains("BtnPlay at (0, -500)", shown);
+        Assert.EndsWith("? fly\n", shown);
+        File.Delete(Path.Combine(Path.GetTempPath(), "prefs-start.json"));
+    }
+}
