@@ -5,7 +5,7 @@ public class Tooth : MonoBehaviour
     [SerializeField] private SealState _sealPatch;
 
     public bool HasSeal { get; private set; }
-    public bool HasBadGum { get; private set; } = true;
+    public bool IsGumCured { get; private set; }
 
     private void Awake()
     {
@@ -23,6 +23,6 @@ public class Tooth : MonoBehaviour
 
     public void CureGum()
     {
-        HasBadGum = false;
+        IsGumCured = true;
     }
 }

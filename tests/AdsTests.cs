@@ -22,7 +22,7 @@ public class AdsTests : EngineTest
 
     void Count() => interstitials++;
 
-    public new void Dispose()
+    public override void Dispose()
     {
         ManagerGoogle.OnInterstitialClosed -= Count;
         base.Dispose();

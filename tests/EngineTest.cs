@@ -19,7 +19,7 @@ public abstract class EngineTest : IDisposable
         GameScenes.Register();
     }
 
-    public void Dispose() => File.Delete(prefs);
+    public virtual void Dispose() => File.Delete(prefs);
 
     protected static void Load(string scene)
     {

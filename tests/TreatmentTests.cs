@@ -93,10 +93,10 @@ public class TreatmentTests : EngineTest
 
         Play("press -1 1.5", "release", "wait 0.5");
         Assert.True(AudioController.IsSoundPlaying("Ykol"));
-        Assert.True(Find<Tooth>("Tooth1").HasBadGum);
+        Assert.False(Find<Tooth>("Tooth1").IsGumCured);
 
         Play("wait 1.5");
-        Assert.False(Find<Tooth>("Tooth1").HasBadGum);
+        Assert.True(Find<Tooth>("Tooth1").IsGumCured);
         Assert.Equal(new[] { MouthStatisticType.BadGumTeeth }, ended);
         Assert.Equal(new Vector3(-7.5f, 3, 0), Find<Transform>("LocalSyringe").position);
     }

@@ -165,7 +165,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Public fields; enums read from their names or numbers.</summary>
+    /// <summary>Reads public fields; enums from their names or numbers.</summary>
     public static class JsonUtility
     {
         static readonly JsonSerializerOptions options = new JsonSerializerOptions
@@ -175,7 +175,6 @@ namespace UnityEngine
         };
 
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
-        public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
     }
 
     public class Renderer : Component
