@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using OBTAVEL.ADS.Core;
-using OBTAVEL.ADS.TargetAd;
 using OBTAVEL.ADS.TargetAd.Android;
 using OBTAVEL.SceneManagement;
 using GoogleMobileAds.Api;
