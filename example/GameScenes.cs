@@ -11,10 +11,11 @@ using UnityEngine.UI;
 /// </summary>
 public static class GameScenes
 {
-    public static void Register()
+    /// <summary>The second patient's mouth also has scurf, which brushing treats.</summary>
+    public static void Register(bool scurfPatient = false)
     {
         Engine.RegisterScene("MainMenu", BuildMainMenu);
-        Engine.RegisterScene("Treatment", BuildTreatment);
+        Engine.RegisterScene("Treatment", () => BuildTreatment(scurfPatient));
     }
 
     /// <summary>Sets the serialized fields named in the anonymous object, as a scene file does.</summary>
@@ -182,7 +183,7 @@ public static class GameScenes
         return Add<Spray>(go, new { _shadow = shadow, _sprayHead = head, _indicatorImage = indicator });
     }
 
-    static void BuildTreatment()
+    static void BuildTreatment(bool scurfPatient)
     {
         var camera = Obj("Main Camera", null, 0, 0);
         camera.transform.localPosition = new Vector3(0, 0, -10);
@@ -253,7 +254,7 @@ public static class GameScenes
             typeof(FacePosition).GetField("_position", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(position, new Vector2((int)name - 2, 4));
             faces.Add(position);
         }
-        Add<SpineController>(face, new
+        var spine = Add<SpineController>(face, new
         {
             _faceAnimation = Obj("FaceSkeleton", face.transform, 0, 0).AddComponent<SkeletonAnimation>(),
             _mouthAnimation = Obj("MouthSkeleton", face.transform, 0, -1).AddComponent<SkeletonAnimation>(),
@@ -262,7 +263,9 @@ public static class GameScenes
 
         Add<TreatmentStarter>(new GameObject("TreatmentStarter"), new
         {
+            _patient = scurfPatient ? CharNames.Papa : CharNames.Mama, _face = spine,
             _badGumTeeth = new List<Tooth> { tooth1 }, _sealTeeth = new List<Tooth> { tooth2 },
+            _scurfTeeth = scurfPatient ? new List<Tooth> { tooth1, tooth2 } : new List<Tooth>(),
             _anesthesiaPoints = new List<ParticleSystem> { pointParticles }, _smellsClouds = new List<SmellsCloud> { smell },
             _instruments = new BaseInstrument[] { local, global, sprayEnabler, sealProbe, material, toothbrush },
             _anchors = new[] { localAnchor, globalAnchor, sprayAnchor, probeAnchor, jarAnchor, brushAnchor },

@@ -127,6 +127,8 @@ public abstract class BaseInstrument : MonoBehaviour
         }
         else
         {
+            // An instrument still in hand goes back to its tray.
+            if (TreatmentState == TreatmentState.Treating) ReturnInstrumentToTray();
             Enabled = false;
             TreatmentState = TreatmentState.Disabled;
             _collider.enabled = false;

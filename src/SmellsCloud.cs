@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +10,8 @@ public class SmellsCloud : MonoBehaviour
 
     private float _amount = 1f;
     private Vector3 _startScale;
+
+    public Action OnCloudGone;
 
     private void Awake()
     {
@@ -26,6 +29,7 @@ public class SmellsCloud : MonoBehaviour
         if (_amount <= 0f)
         {
             gameObject.SetActive(false);
+            OnCloudGone?.Invoke();
         }
 
         return _amount;

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 public class Tooth : MonoBehaviour
@@ -6,6 +7,7 @@ public class Tooth : MonoBehaviour
 
     public bool HasSeal { get; private set; }
     public bool IsGumCured { get; private set; }
+    public Action OnSealAdded;
 
     private void Awake()
     {
@@ -19,6 +21,7 @@ public class Tooth : MonoBehaviour
     public void AddSeal()
     {
         HasSeal = true;
+        OnSealAdded?.Invoke();
     }
 
     public void CureGum()

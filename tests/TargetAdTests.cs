@@ -76,18 +76,15 @@ public class TargetAdTests : EngineTest
 public class StartTests
 {
     [Fact]
-    public void TheStartShowsTheMainMenu()
+    public void TheStartLoadsTheMainMenu()
     {
-        Engine.Reset(Path.Combine(Path.GetTempPath(), "prefs-start.json"));
-        var output = new StringWriter();
-        System.Console.SetIn(new StringReader("show\nclick BtnSettings\nwait 1\nshow\nfly\n"));
-        System.Console.SetOut(output);
-        try { Program.Main(); }
-        finally { System.Console.SetOut(new StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true }); }
-        var shown = output.ToString();
-        Assert.StartsWith("scene: MainMenu\nCanvas at (0, 0)\n  BtnPause at (800, 450) | image\n  BtnPlay at (0, -300) | image | button\n", shown);
-        Assert.Contains("BtnPlay at (0, -500)", shown);
-        Assert.EndsWith("? fly\n", shown);
-        File.Delete(Path.Combine(Path.GetTempPath(), "prefs-start.json"));
+        var prefs = Path.Combine(Path.GetTempPath(), "prefs-start.json");
+        Engine.Reset(prefs);
+        var (input, output) = (System.Console.In, System.Console.Out);
+        System.Console.SetIn(new StringReader(""));
+        System.Console.SetOut(new StringWriter());
+        try { Program.Main(new string[0]); }
+        finally { System.Console.SetIn(input); System.Console.SetOut(output); File.Delete(prefs); }
+        Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 }

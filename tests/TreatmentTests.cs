@@ -32,14 +32,13 @@ public class TreatmentTests : EngineTest
         Assert.Equal(1f, patch.color.a);
         Assert.True(Find<Tooth>("Tooth2").HasSeal);
         Assert.False(Find<SpriteRenderer>("ProbeHead").enabled);
-
-        Play("release", "wait 1");
-        Assert.Equal(new Vector3(-7.5f, -2, 0), Find<Transform>("SealProbe").position);
     }
 
     [Fact]
-    public void SprayingShrinksTheCloudUntilItIsGoneAndTheSprayReturns()
+    public void SprayingShrinksTheCloudUntilItIsGoneThenTheSpraysReturnBeforeTheTrayHides()
     {
+        var tray = GameObject.Find("SprayTray");
+        var enabler = Find<SprayEnabler>("SprayEnabler");
         Play("wait 1.5", "press 7 0.6", "release", "wait 1");
         Assert.Equal(7f - 2.075f, Find<Transform>("Napkin").position.x, 3);
 
@@ -48,38 +47,21 @@ public class TreatmentTests : EngineTest
         Assert.True(AudioController.IsSoundPlaying("spraying"));
         var left = Find<Image>("Spray1Indicator").fillAmount;
         Assert.InRange(left, 0.6f, 0.95f);
-        Assert.Equal(left, Mouth.SmellsClouds[0].transform.localScale.x, 3);
+        Assert.Equal(left, GameObject.Find("SmellCloud").transform.localScale.x, 3);
 
-        Play("wait 1.5");
-        Assert.False(Mouth.SmellsClouds[0].gameObject.activeSelf);
+        Play("wait 1");
+        Assert.Empty(Mouth.SmellsClouds);
         Assert.False(Find<ParticleSystem>("Spray1Nozzle").isPlaying);
-
-        Play("release", "wait 0.5");
-        Assert.NotEqual(new Vector3(6.5f, 0, 0), Find<Transform>("Spray1").position);
-        Play("wait 1.5");
-        Assert.Equal(new Vector3(6.5f, 0, 0), Find<Transform>("Spray1").position);
-    }
-
-    [Fact]
-    public void DisablingTheSpraysWaitsForBothOnTheTrayBeforeTheTrayHides()
-    {
-        var enabler = Find<SprayEnabler>("SprayEnabler");
-        var napkin = Find<Transform>("Napkin");
-        var tray = GameObject.Find("SprayTray");
-        Play("wait 1.5", "press 7 0.6", "release", "wait 1", "press 7.5 0", "move 3 -3");
-
-        Mouth.SmellsClouds.Clear();
-        Assert.False(enabler.IsInstrumentNecessary(Mouth, default(InstrumentsGroupType)));
-        enabler.HideInstrument();
-        Play("wait 0.5");
         Assert.True(enabler.Enabled);
         Assert.Equal(7f, tray.transform.position.x, 3);
 
-        Play("release", "wait 3");
+        Play("wait 1.5");
+        Assert.Equal(new Vector3(6.5f, 0, 0), Find<Transform>("Spray1").position);
+        Play("release", "wait 1.5");
         Assert.False(enabler.Enabled);
-        Assert.Equal(0f, napkin.localPosition.x, 3);
-        Assert.Equal(11f, tray.transform.position.x, 3);
+        Assert.Equal(0f, enabler.AdditiveNapkin.localPosition.x, 3);
         Assert.False(tray.activeSelf);
+        Assert.Equal(11f, tray.transform.position.x, 3);
     }
 
     [Fact]
@@ -98,7 +80,6 @@ public class TreatmentTests : EngineTest
         Play("wait 1.5");
         Assert.True(Find<Tooth>("Tooth1").IsGumCured);
         Assert.Equal(new[] { MouthStatisticType.BadGumTeeth }, ended);
-        Assert.Equal(new Vector3(-7.5f, 3, 0), Find<Transform>("LocalSyringe").position);
     }
 
     [Fact]
@@ -120,17 +101,15 @@ public class TreatmentTests : EngineTest
         Play("press 0 -3.2", "wait 0.3", "press 0 -3.2", "release", "wait 2");
         Assert.Equal("AnesthesiaPoint", injected.name);
         Assert.Equal(new[] { MouthStatisticType.GlobalAnesthesiaPoints }, ended);
-        Assert.Equal(TreatmentState.AtStart, syringe.TreatmentState);
     }
 
     [Fact]
     public void BrushingPlaysBubblesAndSoundOnlyWhileMovingOverATooth()
     {
+        GameScenes.Register(scurfPatient: true);
+        Load("Treatment");
         var brush = Find<Toothbtrush>("Toothbrush");
         var bubbles = Find<ParticleSystem>("BrushHead");
-        Mouth.ScurfTeeth.Add(Find<Tooth>("Tooth1"));
-        Assert.True(brush.IsInstrumentNecessary(Mouth, default(InstrumentsGroupType)));
-        brush.ShowInstrument(Find<AlignmentAnchor>("AnchorRightBottom"));
 
         Play("wait 1.5", "press 7.5 -3", "move -1 0.8", "move -0.8 0.8", "wait 0.1");
         Assert.True(bubbles.isEmitting);
@@ -202,16 +181,35 @@ public class TreatmentTests : EngineTest
     }
 
     [Fact]
-    public void HidingSlidesTheTrayBackToItsAnchorsStartAndPutsItAway()
+    public void ATreatmentRecordsEachEndHidesTheFinishedTraysAndGoesBackToTheMenuWithTheRanksGain()
     {
-        Play("wait 1.5");
-        var probe = Find<SealProbe>("SealProbe");
-        Assert.True(probe.InstumentIsShown);
-        probe.HideInstrument();
-        Play("wait 0.5");
-        Assert.InRange(GameObject.Find("ProbeTray").transform.position.x, -11f, -7.5f);
-        Play("wait 1");
-        Assert.False(probe.InstumentIsShown);
-        Assert.Null(GameObject.Find("ProbeTray"));
+        var face = Find<Spine.Unity.SkeletonAnimation>("FaceSkeleton");
+        var trays = System.Array.ConvertAll(new[] { "SprayTray", "ProbeTray", "MaterialTray", "LocalSyringeTray" }, GameObject.Find);
+        var probe = Find<Transform>("SealProbe");
+        Assert.Equal("6", face.Skeleton.Skin);
+        Play("wait 1.5", "press 7 0.6", "release", "wait 1", "press 6.5 0", "move 0 -1", "wait 1.5", "release", "wait 3");
+        Assert.Empty(Mouth.SmellsClouds);
+        Assert.False(trays[0].activeSelf);
+
+        Play("press -7.5 -2", "move 7.5 3", "wait 0.2", "move 1 1.5", "wait 1");
+        Assert.Empty(Mouth.SealNecessityTeeth);
+        Play("release", "wait 1.5");
+        Assert.False(trays[1].activeSelf || trays[2].activeSelf);
+        Assert.Equal(trays[1].transform.position, probe.position);
+
+        Play("press -7.5 3");
+        Assert.Equal("fear", face.AnimationName);
+        Play("move -1 2.2", "wait 0.5", "release", "wait 0.2", "press -1 1.5", "release", "wait 0.1");
+        Assert.Equal("pain", face.AnimationName);
+        Play("wait 3");
+        Assert.Empty(Mouth.BadGumTeeth);
+        Assert.False(trays[3].activeSelf);
+
+        Play("press -7.5 0.5", "move 0 -2.5", "wait 0.5", "release", "wait 0.3", "press 0 -3.2", "release", "wait 2");
+        Assert.Empty(Mouth.GlobalAnesthesiaPoints);
+        Assert.True(Mouth.AreAllDiseasesCaried);
+        Play("wait 3");
+        Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal(100, PlayerPrefs.GetInt("RangXP"));
     }
 }
