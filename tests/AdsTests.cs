@@ -100,7 +100,10 @@ public class AdsTests : EngineTest
     {
         HiddenInformation.ShowWindow();
         Assert.Equal("ADS: True", AdsInfo);
-        Play("click disable_ads");
+        Play("click Show Small", "click disable_ads");
+        Assert.False(ManagerGoogle.smallBanner.IsShown);
+        Play("click Show Small");
+        Assert.False(ManagerGoogle.smallBanner.IsShown);
         Assert.True(OBTAVEL.IAP.BillingManagerBase.IsProductPurchased("disable_ads"));
         Assert.Equal(1, PlayerPrefs.GetInt("AdmobDisabled"));
         Assert.Equal("ADS: False", AdsInfo);
@@ -115,13 +118,16 @@ public class AdsTests : EngineTest
         Assert.False(OBTAVEL.IAP.BillingManagerBase.IsProductPurchased("disable_ads"));
         Assert.True(ManagerGoogle.IsAdmobEnabled());
         Assert.Equal("ADS: True", AdsInfo);
+        Play("click Show Small");
+        Assert.True(ManagerGoogle.smallBanner.IsShown);
     }
 
     [Fact]
     public void TransitionsShowOneInterstitialAnIntervalAndNoneWhileAdsAreOff()
     {
-        OBTAVEL.SceneLoader.SimulateTransition(null);
+        OBTAVEL.SceneLoader.SwitchToScene(Scenes.Treatment);
         Engine.Wait(1.1f);
+        Assert.Equal(1, interstitials);
         OBTAVEL.SceneLoader.SimulateTransition(null);
         Engine.Wait(1.1f);
         Assert.Equal(1, interstitials);
@@ -162,7 +168,7 @@ public class AdsTests : EngineTest
     }
 
     [Fact]
-    public void BannerOverridesApplyWhenTheNextSceneHasLoaded()
+    public void BannerOverridesApplyWhenTheNextSceneHasLoadedAndTheDiagnosticsWindowsAtOnce()
     {
         OBTAVEL.SceneLoader.OverrideBannerSettings(true, AdPosition.Слева);
         OBTAVEL.SceneLoader.OverrideNativeSettings(true, AdPosition.Справа);
@@ -180,6 +186,9 @@ public class AdsTests : EngineTest
         Assert.False(ManagerGoogle.smallBanner.IsShown);
         Assert.True(ManagerGoogle.nativeBanner.IsShown);
         Assert.Equal(Sdk.AdPosition.Bottom, ManagerGoogle.nativeBanner.Position);
+
+        HiddenInformation.ShowAccessWindow();
+        Assert.False(ManagerGoogle.nativeBanner.IsShown);
     }
 
     [Fact]

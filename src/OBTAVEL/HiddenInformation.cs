@@ -59,6 +59,7 @@ namespace OBTAVEL
 
 			NativeBannerAdLifecycle nativeLifecycle = ServiceFade.FindReceiver<NativeBannerAdLifecycle>();
 			if (nativeLifecycle != null) nativeLifecycle.OverrideSettings(false, AdPosition.Инструменты, null);
+			ServiceFade.NotifySceneLoaded(HiddenInformation.sceneName);
 
 			ServiceFade.HideLoadingUI();
 			ServiceFade.FadeScreen(0f, 0.5f, null);
@@ -73,6 +74,7 @@ namespace OBTAVEL
 
 			NativeBannerAdLifecycle nativeLifecycle = ServiceFade.FindReceiver<NativeBannerAdLifecycle>();
 			if (nativeLifecycle != null) nativeLifecycle.OverrideSettings(null, AdPosition.Инструменты, null);
+			ServiceFade.NotifySceneLoaded(HiddenInformation.sceneName);
 
 			ServiceFade.FadeScreen(0f, 0.5f, null);
 		}

@@ -103,12 +103,14 @@ namespace OBTAVEL.ADS
 		}
 
 		/// <summary>
-		/// Turns the ads off for good (a purchase) or on again, and tells OnAdsEnabled.
+		/// Turns the ads off for good (a purchase), hiding the banners, or on again, and tells
+		/// OnAdsEnabled.
 		/// </summary>
 		public static void SetAdsEnabled(bool enabled)
 		{
 			PlayerPrefs.SetInt(adsDisabledKey, enabled ? 0 : 1);
 			NextFrameCall.SavePrefs();
+			if (!enabled) { HideSmallBanner(); HideNativeBanner(); }
 			if (OnAdsEnabled != null) OnAdsEnabled(enabled);
 		}
 
@@ -149,6 +151,7 @@ namespace OBTAVEL.ADS
 		public static void ShowSmallBanner(bool home, AdPosition pos)
 		{
 			HideSmallBanner();
+			if (!IsAdmobEnabled()) return;
 			foreach (GoogleAdsProvider provider in providers)
 			{
 				BannerView banner = provider.GetBanner();
@@ -172,11 +175,12 @@ namespace OBTAVEL.ADS
 		}
 
 		/// <summary>
-		/// Native banners come from the mediation network only; there is no house native banner.
+		/// Native banners come from the mediation network only; there is no house native banner. No
+		/// banner shows while ads are off.
 		/// </summary>
 		public static void ShowNativeBanner(bool home)
 		{
-			if (!home && nativeBanner != null) ShowBanner(nativeBanner, AdPosition.NONE);
+			if (!home && nativeBanner != null && IsAdmobEnabled()) ShowBanner(nativeBanner, AdPosition.NONE);
 		}
 
 		public static void HideNativeBanner()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using OBTAVEL.ADS;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -7,7 +8,7 @@ namespace OBTAVEL.SceneManagement
 {
 	/// <summary>
 	/// Scene switches behind a fade: the screen darkens, the scene loads, the transition receivers
-	/// act, and the screen clears again.
+	/// act, an interstitial may show, and the screen clears again.
 	/// </summary>
 	public class SceneLoaderBase
 	{
@@ -50,6 +51,7 @@ namespace OBTAVEL.SceneManagement
 			SceneManager.LoadScene(scene_name, mode);
 			yield return null;
 			ServiceFade.NotifySceneLoaded(scene_name);
+			ManagerGoogle.ShowInterstitial();
 			ServiceFade.HideLoadingUI();
 			yield return FadeTo(0f, duration);
 			handler.IsDone = true;

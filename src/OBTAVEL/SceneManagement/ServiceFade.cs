@@ -53,7 +53,7 @@ namespace OBTAVEL.SceneManagement
 		public static void FadeScreen(float alpha, float duration, Action onDone)
 		{
 			ServiceFade service = Instance;
-			service.StopCoroutine(service.fade);
+			if (service.fade != null) service.StopCoroutine(service.fade);
 			service.fade = null;
 			if (duration <= 0)
 			{
