@@ -11,7 +11,7 @@ public class Tooth : MonoBehaviour
 
     private void Awake()
     {
-        // The patch stays hidden until the probe seals it.
+        // Switches the seal patch on; its renderer stays off until the probe seals it.
         if (_sealPatch != null)
         {
             _sealPatch.Activate(this);

@@ -48,12 +48,8 @@ namespace GoogleMobileAds.Api
     {
         public bool IsShown { get; private set; }
         public AdPosition Position { get; private set; }
-        public readonly int Width, Height;
-
         public BannerView(string adUnitId, int width, int height, AdPosition position) : base(adUnitId)
         {
-            Width = width;
-            Height = height;
             Position = position;
         }
 

@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, OutQuad, OutCubic, InOutBack }
+    public enum Ease { Linear, OutQuad, OutCubic, InOutBack }
 
     public class Tween
     {
@@ -45,16 +45,13 @@ namespace DG.Tweening
             while (duration <= 0 || elapsed >= duration)
             {
                 apply(1);
-                if (++loop >= loops && loops >= 0) return true;
-                elapsed = duration <= 0 ? 0 : elapsed - duration;
-                if (duration <= 0) return false;
+                if (++loop >= loops) return true;
+                elapsed -= duration;
             }
             apply(Eval(ease, elapsed / duration));
             return false;
         }
     }
-
-    public sealed class Tweener : Tween { }
 
     public static class DOTween
     {
@@ -63,10 +60,10 @@ namespace DG.Tweening
 
         internal static void Clear() => tweens = new List<Tween>();
 
-        internal static Tweener Add<T>(object target, Func<T> get, Action<T> set, T end, float duration, Func<T, T, float, T> lerp)
+        internal static Tween Add<T>(object target, Func<T> get, Action<T> set, T end, float duration, Func<T, T, float, T> lerp)
         {
             T start = default(T);
-            var t = new Tweener { target = target, duration = duration, frame = frame };
+            var t = new Tween { target = target, duration = duration, frame = frame };
             t.begin = () => start = get();
             t.apply = k => set(lerp(start, end, k));
             tweens.Add(t);
@@ -98,7 +95,6 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
-        /// <summary>-1 loops forever.</summary>
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
         /// <summary>true: unscaled time, so the tween runs while Time.timeScale is 0.</summary>
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
@@ -107,24 +103,24 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static Tweener To(Transform t, Func<Vector3> get, Action<Vector3> set, Vector3 end, float d) =>
+        static Tween To(Transform t, Func<Vector3> get, Action<Vector3> set, Vector3 end, float d) =>
             DOTween.Add(t, get, set, end, d, Vector3.LerpUnclamped);
 
-        public static Tweener DOMove(this Transform t, Vector3 end, float d) => To(t, () => t.position, v => t.position = v, end, d);
-        public static Tweener DOLocalMove(this Transform t, Vector3 end, float d) => To(t, () => t.localPosition, v => t.localPosition = v, end, d);
-        public static Tweener DOScale(this Transform t, Vector3 end, float d) => To(t, () => t.localScale, v => t.localScale = v, end, d);
-        public static Tweener DOScale(this Transform t, float end, float d) => t.DOScale(new Vector3(end, end, end), d);
+        public static Tween DOMove(this Transform t, Vector3 end, float d) => To(t, () => t.position, v => t.position = v, end, d);
+        public static Tween DOLocalMove(this Transform t, Vector3 end, float d) => To(t, () => t.localPosition, v => t.localPosition = v, end, d);
+        public static Tween DOScale(this Transform t, Vector3 end, float d) => To(t, () => t.localScale, v => t.localScale = v, end, d);
+        public static Tween DOScale(this Transform t, float end, float d) => t.DOScale(new Vector3(end, end, end), d);
 
-        public static Tweener DOLocalMoveX(this Transform t, float end, float d) =>
+        public static Tween DOLocalMoveX(this Transform t, float end, float d) =>
             DOTween.Add(t, () => t.localPosition.x, x => t.localPosition = new Vector3(x, t.localPosition.y, t.localPosition.z), end, d, Lerp);
 
-        public static Tweener DOScaleX(this Transform t, float end, float d) =>
+        public static Tween DOScaleX(this Transform t, float end, float d) =>
             DOTween.Add(t, () => t.localScale.x, x => t.localScale = new Vector3(x, t.localScale.y, t.localScale.z), end, d, Lerp);
 
-        public static Tweener DOAnchorPos(this RectTransform t, Vector2 end, float d) =>
+        public static Tween DOAnchorPos(this RectTransform t, Vector2 end, float d) =>
             DOTween.Add(t, () => t.anchoredPosition, v => t.anchoredPosition = v, end, d, Vector2.LerpUnclamped);
 
-        public static Tweener DOFade(this SpriteRenderer r, float end, float d) =>
+        public static Tween DOFade(this SpriteRenderer r, float end, float d) =>
             DOTween.Add(r, () => r.color.a, a => r.color = new Color(r.color.r, r.color.g, r.color.b, a), end, d, Lerp);
 
         /// <summary>Stops the target's tweens where they stand, without completing them.</summary>

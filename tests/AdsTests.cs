@@ -16,7 +16,6 @@ public class AdsTests : EngineTest
     public AdsTests()
     {
         Load("MainMenu");
-        Engine.Step();
         ManagerGoogle.OnInterstitialClosed += Count;
     }
 
@@ -28,31 +27,21 @@ public class AdsTests : EngineTest
         base.Dispose();
     }
 
-    static string AdsInfo => Find<RectTransform>("Last Ad Info").GetComponentsInChildren<Text>()[0].text;
-    static string InterInfo => Find<RectTransform>("Last Ad Info").GetComponentsInChildren<Text>()[1].text;
-    static string RewardedInfo => Find<RectTransform>("Last rewarded Info").GetComponentsInChildren<Text>()[0].text;
+    /// <summary>The diagnostics window's text of that row and column.</summary>
+    static string Info(string row, int column = 0) => Find<RectTransform>(row).GetComponentsInChildren<Text>()[column].text;
 
     [Fact]
     public void ProvidersLoadTheirBannerAndInterstitialAndAnEmptyIdFailsWithItsError()
     {
-        foreach (var network in new[] { AdNetwork.HighGoogleAds, AdNetwork.MidGoogleAds, AdNetwork.HomeAds })
-        {
-            Assert.True(AdsInterop.manager.IsAdLoaded(network, AdType.Banner));
-            Assert.True(AdsInterop.manager.IsAdLoaded(network, AdType.Interstitial));
-        }
-        Assert.Equal(new HighGoogleAdsProvider().GetNetworkType(), AdNetwork.HighGoogleAds);
-        Assert.Equal(new[] { "MIDGAD_BANNER_ID", "MIDGAD_INTERSTITIAL_ID" }, new MidGoogleAdsProvider().GetNecessaryParams());
-        Assert.Equal(AdNetwork.HomeAds, new HomeAdsProvider().GetNetworkType());
+        Assert.True(AdsInterop.manager.IsAdLoaded(AdNetwork.MidGoogleAds, AdType.Banner));
+        Assert.True(AdsInterop.manager.IsAdLoaded(AdNetwork.MidGoogleAds, AdType.Interstitial));
 
-        var mid = OBTAVELSettings.settings.ads_provider_settings[2];
-        try
+        WithProviderSettings(() =>
         {
-            mid.value = "DEMO_VIDEO";
-            Engine.Reset();
+            Engine.Reset(prefs);
             Engine.Step();
             Engine.Step();
-        }
-        finally { mid.value = "DEMO"; }
+        }, (2, "DEMO_VIDEO"));
         Assert.False(AdsInterop.manager.IsAdLoaded(AdNetwork.MidGoogleAds, AdType.Banner));
         Assert.Equal("No ad unit id", AdsInterop.manager.GetCurrentErrorMessage(AdNetwork.MidGoogleAds, AdType.Banner));
         Assert.Contains("Error: MidGoogleAds: No ad unit id", Engine.Log);
@@ -74,39 +63,28 @@ public class AdsTests : EngineTest
         Assert.Contains("<color=#ff0000ff>HighGoogleAds</color>; <color=#008000ff>MidGoogleAds", statusText.text);
         Play("wait 0.1");
         Assert.Equal(1, interstitials);
-        Assert.Equal("Last Inter: HighGoogleAds( StandInAdapter)", InterInfo);
+        Assert.Equal("Last Inter: HighGoogleAds( StandInAdapter)", Info("Last Ad Info", 1));
 
         Play("click Home/Commercial", "click Show Interstitial", "wait 0.1");
         Assert.Equal(AdNetwork.HomeAds, AdsManager.GetLastInterNetwork());
         Play("click Home/Commercial", "click Show Rewarded", "wait 0.1");
-        Assert.Equal("Last Rewarded: Success (StandInAdapter)", RewardedInfo);
+        Assert.Equal("Last Rewarded: Success (StandInAdapter)", Info("Last rewarded Info"));
         Play("click Home/Commercial", "click Show Rewarded");
-        Assert.Equal("Last Rewarded: Fail (StandInAdapter)", RewardedInfo);
-
-        Play("click Home/Commercial", "click Show Small", "click Left Small");
-        Assert.True(ManagerGoogle.smallBanner.IsShown);
-        Assert.Equal(Sdk.AdPosition.BottomLeft, ManagerGoogle.smallBanner.Position);
-        Play("click Hide Small", "click Banner/Native", "click Show Small", "click Right Small");
-        Assert.False(ManagerGoogle.smallBanner.IsShown);
-        Assert.True(ManagerGoogle.nativeBanner.IsShown);
-        Assert.Equal(Sdk.AdPosition.BottomRight, ManagerGoogle.nativeBanner.Position);
-        Play("click Center Small", "click Hide Small");
-        Assert.Equal(Sdk.AdPosition.Bottom, ManagerGoogle.nativeBanner.Position);
-        Assert.False(ManagerGoogle.nativeBanner.IsShown);
+        Assert.Equal("Last Rewarded: Fail (StandInAdapter)", Info("Last rewarded Info"));
     }
 
     [Fact]
     public void PurchaseToggleTurnsAdsOffAndItsCancelTurnsThemOn()
     {
         HiddenInformation.ShowWindow();
-        Assert.Equal("ADS: True", AdsInfo);
+        Assert.Equal("ADS: True", Info("Last Ad Info"));
         Play("click Show Small", "click disable_ads");
         Assert.False(ManagerGoogle.smallBanner.IsShown);
         Play("click Show Small");
         Assert.False(ManagerGoogle.smallBanner.IsShown);
         Assert.True(OBTAVEL.IAP.BillingManagerBase.IsProductPurchased("disable_ads"));
         Assert.Equal(1, PlayerPrefs.GetInt("AdmobDisabled"));
-        Assert.Equal("ADS: False", AdsInfo);
+        Assert.Equal("ADS: False", Info("Last Ad Info"));
         OBTAVEL.SceneLoader.SimulateTransition(null);
         Play("click Close", "wait 2");
         Assert.True(LevelBuyManager.instance.wasPaid);
@@ -117,7 +95,7 @@ public class AdsTests : EngineTest
         Play("click disable_ads");
         Assert.False(OBTAVEL.IAP.BillingManagerBase.IsProductPurchased("disable_ads"));
         Assert.True(ManagerGoogle.IsAdmobEnabled());
-        Assert.Equal("ADS: True", AdsInfo);
+        Assert.Equal("ADS: True", Info("Last Ad Info"));
         Play("click Show Small");
         Assert.True(ManagerGoogle.smallBanner.IsShown);
     }

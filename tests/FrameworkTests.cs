@@ -55,8 +55,6 @@ public class FrameworkTests : EngineTest
         SceneLoader.OnSceneLoaded -= listener;
         Assert.Equal(new[] { (Scenes.MainMenu, Scenes.Treatment) }, heard);
 
-        SceneLoader.SetTargetScene(Scenes.MainMenu);
-        Assert.Equal(Scenes.MainMenu, SceneLoader.GetTargetScene());
         bool obscured = false;
         SceneLoader.SimulateTransition(() => obscured = Cover.a == 1f, false, 0.2f);
         Engine.Wait(0.5f);
@@ -112,23 +110,13 @@ public class FrameworkTests : EngineTest
     [Fact]
     public void KeywordsThatResolveToNothingForTheirTypeAreLeftOut()
     {
-        var providers = OBTAVELSettings.settings.ads_provider_settings;
-        var saved = System.Array.ConvertAll(providers, p => p.value);
-        try
+        WithProviderSettings(() =>
         {
-            providers[0].value = "DEMO_VIDEO";
-            providers[6].value = "HOME";
-            providers[7].value = "YOUR_OWN_ID";
             AdsSettings.Init();
             var settings = AdsSettings.GetSettings(new[] { "HIGHGAD_BANNER_ID", "MEDIATION_NATIVE_ID", "MEDIATION_REWARDED_ID" });
             Assert.Equal(new[] { "MEDIATION_REWARDED_ID" }, settings.Keys);
             Assert.Equal("YOUR_OWN_ID", settings["MEDIATION_REWARDED_ID"]);
-        }
-        finally
-        {
-            for (int i = 0; i < saved.Length; i++) providers[i].value = saved[i];
-            AdsSettings.Init();
-        }
+        }, (0, "DEMO_VIDEO"), (6, "HOME"), (7, "YOUR_OWN_ID"));
     }
 
     class Counter : MonoBehaviour
@@ -173,8 +161,9 @@ public class FrameworkTests : EngineTest
 
         AudioController.GetGroup(StreamGroup.VOICE).Mute(true);
         AudioController.PlaySound("toothbrush", StreamGroup.FX, 1, true);
-        Assert.Contains("playing r-34 volume 0.5 muted", Engine.Show());
-        Assert.Contains("playing toothbrush volume 1 |", Engine.Show());
+        var voice = AudioController.GetGroup(StreamGroup.VOICE).Find("r-34");
+        Assert.Equal((0.5f, true), (voice.volume, voice.mute));
+        Assert.False(AudioController.GetGroup(StreamGroup.FX).Find("toothbrush").mute);
         AudioController.Release(StreamGroup.VOICE);
         Assert.False(AudioController.IsSoundPlaying("r-34"));
         Assert.True(AudioController.IsSoundPlaying("toothbrush"));

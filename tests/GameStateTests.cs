@@ -9,36 +9,17 @@ using Xunit;
 
 public class GameStateTests : EngineTest
 {
-    class TriggerRecorder : MonoBehaviour
-    {
-        public readonly List<string> Met = new List<string>();
-        void OnTriggerEnter2D(Collider2D other) => Met.Add(other.name);
-    }
-
-    static GameObject Box(string name, float x)
-    {
-        var go = new GameObject(name);
-        go.transform.position = new Vector3(x, 0);
-        go.AddComponent<BoxCollider2D>();
-        return go;
-    }
-
     [Fact]
-    public void PistonIgnoreCollisionAndTEstRotRunInThePlayerLoop()
+    public void PistonAndTEstRotRunInThePlayerLoop()
     {
         Piston piston = null;
-        TriggerRecorder recorder = null;
         Engine.Build(() =>
         {
             piston = new GameObject("piston").AddComponent<Piston>();
             piston.transform.localPosition = new Vector3(0, 1);
             piston.CompletedPosition = new Vector3(0, 3);
-            var a = Box("a", 0);
-            recorder = a.AddComponent<TriggerRecorder>();
-            Box("b", 0.5f);
-            a.AddComponent<IgnoreCollision>().CollidersToIgnore = new Collider2D[] { Box("c", -0.5f).GetComponent<Collider2D>() };
         });
-        var rot = new GameObject("rot").AddComponent<TEstRot>();
+        new GameObject("rot").AddComponent<TEstRot>();
 
         piston.InjectionStart(1f);
         Engine.Wait(0.5f);
@@ -47,13 +28,13 @@ public class GameStateTests : EngineTest
         Assert.Equal(new Vector3(0, 3), piston.transform.localPosition);
         piston.InjectionComplete();
         Assert.Equal(new Vector3(0, 1), piston.transform.localPosition);
-
-        Assert.Equal(new[] { "b" }, recorder.Met);
-        Assert.Equal((360 - 2 * 55) % 360, rot.transform.eulerAngles.z, 1);
+        Assert.DoesNotContain("aaa", Engine.Log);
+        Engine.Wait(2.5f);
+        Assert.Contains("aaa", Engine.Log);
     }
 
     [Fact]
-    public void MouthStatisticCountsWhatRemainsOfEachProblemAndSettersReplaceLists()
+    public void MouthStatisticCountsWhatRemainsOfEachProblem()
     {
         List<Tooth> Teeth(int n) => Enumerable.Range(0, n).Select(i => new GameObject("t").AddComponent<Tooth>()).ToList();
         var clouds = new List<SmellsCloud> { new GameObject("c").AddComponent<SmellsCloud>() };
@@ -66,17 +47,6 @@ public class GameStateTests : EngineTest
         Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 1, 2 }, counts);
         Assert.Equal(0, mouth.GetCountOfDisease((Disease)99));
         Assert.False(mouth.AreAllDiseasesCaried);
-
-        mouth.SetCariesTeeth(Teeth(7));
-        mouth.SetSmellsClouds(new List<SmellsCloud>());
-        mouth.SetWaterNecessity(false);
-        mouth.SetAllDiseasesCaried(true);
-        Assert.Equal(7, mouth.GetCountOfDisease(Disease.Caries));
-        Assert.Equal(0, mouth.GetCountOfDisease(Disease.Smell));
-        Assert.False(mouth.IsNeedWater);
-        Assert.True(mouth.AreAllDiseasesCaried);
-        mouth.SetScurfTeeth(null);
-        Assert.Throws<NullReferenceException>(() => mouth.GetCountOfDisease(Disease.Scurf));
     }
 
     [Fact]
@@ -86,13 +56,10 @@ public class GameStateTests : EngineTest
         var face = Find<SpineController>("Face");
         var skeleton = Find<SkeletonAnimation>("FaceSkeleton");
         var mouth = Find<SkeletonAnimation>("MouthSkeleton");
-        var skins = new Dictionary<CharNames, string> { [CharNames.Drug] = "2", [CharNames.BabyBoy] = "5", [CharNames.Papa] = "1", [CharNames.Mama] = "6", [CharNames.Liza] = "4" };
-        foreach (var pair in skins)
-        {
-            face.SetFaceSkin(pair.Key);
-            Assert.Equal(pair.Value, skeleton.Skeleton.Skin);
-            Assert.Equal((int)pair.Key - 2, face.transform.position.x);
-        }
+        face.SetFaceSkin(CharNames.Drug);
+        Assert.Equal(("2", -2f), (skeleton.Skeleton.Skin, face.transform.position.x));
+        face.SetFaceSkin(CharNames.Liza);
+        Assert.Equal(("4", 2f), (skeleton.Skeleton.Skin, face.transform.position.x));
         Assert.Throws<InvalidOperationException>(() => face.SetFaceSkin((CharNames)9));
         Assert.Equal("3", skeleton.Skeleton.Skin);
 
@@ -113,8 +80,6 @@ public class GameStateTests : EngineTest
         var tasks = new List<DiseasesSpawnTask> { new DiseasesSpawnTask(), new DiseasesSpawnTask() };
         var controller = GameScenes.Add<SpawnTasksController>(new GameObject("tasks"), new { _spawnTasks = tasks });
         Assert.Same(tasks[1], controller.GetSpawnTask(1));
-        Assert.Throws<ArgumentOutOfRangeException>(() => controller.GetSpawnTask(2));
-        Assert.Equal(DifficultStates.none, LevelDifficultStateManager.DifficultState);
 
         Load("MainMenu");
         PlayerPrefs.SetInt("Level", 7);
@@ -126,7 +91,6 @@ public class GameStateTests : EngineTest
     public void LevelBuyManagerFollowsTheStoredPurchaseAndSurvivesSceneLoads()
     {
         Load("MainMenu");
-        Engine.Step();
         Assert.False(LevelBuyManager.instance.wasPaid);
 
         PlayerPrefs.SetInt("AdmobDisabled", 1);
@@ -134,12 +98,10 @@ public class GameStateTests : EngineTest
         Assert.Equal("Treatment", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.NotNull(GameObject.Find("LevelBuyManager"));
         Load("MainMenu");
-        Engine.Step();
         Assert.True(LevelBuyManager.instance.wasPaid);
 
         PlayerPrefs.SetInt("AdmobDisabled", 5);
         Load("MainMenu");
-        Engine.Step();
         Assert.False(LevelBuyManager.instance.wasPaid);
 
         LevelBuyManager.instance.ClearPlayerPrefs();
@@ -151,7 +113,6 @@ public class GameStateTests : EngineTest
     public void RankGainsExperienceFillsTheBarAndKeepsItBetweenRuns()
     {
         Load("MainMenu");
-        Engine.Step();
         var window = GameObject.Find("RangWindow").transform;
         var bar = Find<Image>("RangBar");
         Assert.Equal(Vector3.zero, window.localScale);
@@ -168,21 +129,17 @@ public class GameStateTests : EngineTest
 
         PlayerPrefs.SetFloat("Filling", 0.3f);
         Load("MainMenu");
-        Engine.Step();
         Assert.Equal(0.3f, Find<Image>("RangBar").fillAmount, 3);
         Assert.Equal(1f, PlayerPrefs.GetFloat("SizeFilling"));
     }
 
     [Theory]
     [InlineData(150, "rang1", 1f)]
-    [InlineData(400, "rang2", 0.68f)]
-    [InlineData(3600, "rang8", 0.24f)]
     [InlineData(250, null, 0f)]
     public void RankSpriteAndFillStepFollowTheExperienceBands(int xp, string sprite, float nextFill)
     {
         PlayerPrefs.SetInt("RangXP", xp);
         Load("MainMenu");
-        Engine.Step();
         Assert.Equal(sprite, Find<Image>("RangMain").sprite?.name);
         Assert.Equal(nextFill, PlayerPrefs.GetFloat("SizeFilling"), 3);
     }

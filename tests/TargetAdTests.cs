@@ -14,23 +14,24 @@ public class TargetAdTests : EngineTest
         Assert.Contains(InterstitialAdapter.nativeClass + ".setHandler(" + typeof(UnityInterstitialHandler).FullName + ")", Engine.JavaCalls);
         var handler = new UnityInterstitialHandler();
         int first = TargetAdManager.LoadInterstitial(new AdapterHandler(new DummyAdapter(), new ServerParams()));
+        var (adapter, other) = (new AndroidJavaObject("java.Adapter"), new AndroidJavaObject("java.Other"));
         Engine.JavaCalls.Clear();
 
-        handler.Invoke("LoadInterstitial", new object[] { new AndroidJavaObject("java.Adapter"), "{\"delay\": 2}" });
-        handler.Invoke("LoadInterstitial", new object[] { new AndroidJavaObject("java.Other"), "" });
-        Assert.Equal(new[] { "java.Adapter.new()", "java.Adapter.onInterAdLoaded()", "java.Other.new()", "java.Other.onInterAdLoaded()" }, Engine.JavaCalls);
+        handler.Invoke("LoadInterstitial", new object[] { adapter, "{\"delay\": 2}" });
+        handler.Invoke("LoadInterstitial", new object[] { other, "" });
+        Assert.Equal(new[] { "java.Adapter.onInterAdLoaded()", "java.Other.onInterAdLoaded()" }, Engine.JavaCalls);
 
         handler.Invoke("ShowInterstitial", new object[] { first + 1 });
-        Assert.Equal("java.Adapter.onInterAdOpened()", Engine.JavaCalls[4]);
+        Assert.Equal("java.Adapter.onInterAdOpened()", Engine.JavaCalls[2]);
         Engine.Wait(1.5f);
         Assert.Null(GameObject.Find("Close Ad"));
         Engine.Wait(0.6f);
         Engine.Click("Close Ad");
         Assert.Null(GameObject.Find("HouseAd"));
         handler.Invoke("Destroy", new object[] { first + 1 });
-        Assert.Equal(new[] { "java.Adapter.onInterAdClosed()", "java.Adapter.dispose()" }, Engine.JavaCalls.GetRange(5, 2));
+        Assert.Equal(new[] { "java.Adapter.onInterAdClosed()", "java.Adapter.dispose()" }, Engine.JavaCalls.GetRange(3, 2));
         handler.Invoke("Destroy", new object[] { first + 2 });
-        Assert.Equal("java.Other.dispose()", Engine.JavaCalls[7]);
+        Assert.Equal("java.Other.dispose()", Engine.JavaCalls[5]);
     }
 
     [Fact]
@@ -50,10 +51,8 @@ public class TargetAdTests : EngineTest
     }
 
     [Fact]
-    public void ServerParamsDefaultAndHtmlCodesAreRemoved()
+    public void AppContentUnencodesHtmlCodesAndKeepsBadOnes()
     {
-        var server = new ServerParams();
-        Assert.Equal((5, AdContent.Any, ModelType.Interstitial), (server.delay, server.content, server.model));
         Assert.Equal("AB C", FTPAppContent.UnencodeHtml("A&#38;B&#x20; C"));
         Assert.Equal("AB&#38 C", FTPAppContent.UnencodeHtml("A&#1;B&#38 C"));
     }

@@ -6,13 +6,13 @@ namespace OBTAVEL
 {
 	/// <summary>
 	/// Builds a window of plain UI objects in code: the window's base object under its parent, and
-	/// the texts, buttons, toggles and input fields placed in it. Each object is named after its label.
+	/// the texts, buttons, toggles and input fields placed in it. Buttons and toggles are named after
+	/// their labels.
 	/// </summary>
 	public class CanvasConstructor
 	{
 		public class ChangeToggle
 		{
-			public Toggle toggle;
 			public Text label;
 		}
 
@@ -83,13 +83,13 @@ namespace OBTAVEL
 		{
 			RectTransform rect = AddChild(label, parent);
 			ChangeToggle change = new ChangeToggle();
-			change.toggle = rect.gameObject.AddComponent<Toggle>();
-			change.toggle.isOn = isOn;
+			Toggle toggle = rect.gameObject.AddComponent<Toggle>();
+			toggle.isOn = isOn;
 			change.label = AddText(rect, Vector2.zero, Vector2.one, 0f);
 			change.label.text = label;
 			if (onChange != null)
-				change.toggle.onValueChanged.AddListener(value => onChange(change, value));
-			return change.toggle;
+				toggle.onValueChanged.AddListener(value => onChange(change, value));
+			return toggle;
 		}
 
 		/// <summary>

@@ -38,9 +38,7 @@ namespace UnityEngine
 
     public class AndroidJavaProxy
     {
-        public readonly string javaInterfaceName;
-
-        public AndroidJavaProxy(string javaInterface) { javaInterfaceName = javaInterface; }
+        public AndroidJavaProxy(string javaInterface) { }
 
         /// <summary>What Java does to call the C# side: the method of that name with those arguments.</summary>
         public virtual object Invoke(string methodName, object[] args) =>

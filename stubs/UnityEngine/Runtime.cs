@@ -78,8 +78,6 @@ namespace UnityEngine
         static Vector3 World(Vector3 s, Vector3 cam, float size) => new Vector3(
             (s.x - UnityEngine.Screen.width / 2f) / Unit(size) + cam.x, (s.y - UnityEngine.Screen.height / 2f) / Unit(size) + cam.y, s.z + cam.z);
 
-        internal static Vector3 ToScreen(Vector3 world) => main != null ? main.WorldToScreenPoint(world) : Screen(world, new Vector3(0, 0, -10), 5);
-        internal static Vector3 ToWorld(Vector3 screen) => main != null ? main.ScreenToWorldPoint(screen) : World(screen, new Vector3(0, 0, -10), 5);
     }
 
     public static class Debug
@@ -142,11 +140,10 @@ namespace UnityEngine
         public string text { get; internal set; }
     }
 
-    /// <summary>A silent clip: every clip lasts Length seconds.</summary>
+    /// <summary>A silent clip: every clip lasts a second.</summary>
     public sealed class AudioClip : Object
     {
-        public const float Length = 1f;
-        public float length => Length;
+        public float length => 1f;
     }
 
     /// <summary>Reads the files under Resources/ beside the build.</summary>
@@ -218,11 +215,10 @@ namespace UnityEngine
     public sealed class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        public Vector2 offset;
 
         void Box(out Vector3 min, out Vector3 max)
         {
-            var c = transform.TransformPoint(offset);
+            var c = transform.position;
             var s = transform.lossyScale;
             var half = new Vector3(Mathf.Abs(size.x * s.x) / 2, Mathf.Abs(size.y * s.y) / 2);
             min = c - half;
@@ -246,11 +242,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true)
-        {
-            if (ignore) Engine.ignored.Add((a, b));
-            else { Engine.ignored.Remove((a, b)); Engine.ignored.Remove((b, a)); }
-        }
+        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore) => Engine.ignored.Add((a, b));
     }
 
     public class WaitForSeconds

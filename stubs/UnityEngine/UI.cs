@@ -27,30 +27,12 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-
-    public interface IPointerClickHandler : IEventSystemHandler
+    public interface IPointerClickHandler
     {
         void OnPointerClick(PointerEventData eventData);
     }
 
     public class PointerEventData { }
-
-    public static class ExecuteEvents
-    {
-        public delegate void EventFunction<T1>(T1 handler, PointerEventData eventData);
-
-        public static EventFunction<IPointerClickHandler> pointerClickHandler => (h, e) => h.OnPointerClick(e);
-
-        /// <summary>Sends the event to every live handler on the object; false when none took it.</summary>
-        public static bool Execute<T>(GameObject target, PointerEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
-        {
-            bool handled = false;
-            foreach (var c in target.components.ToArray())
-                if (c is T handler && (!(c is Behaviour b) || b.enabled)) { functor(handler, eventData); handled = true; }
-            return handled;
-        }
-    }
 }
 
 namespace UnityEngine.UI

@@ -1,12 +1,12 @@
 namespace OBTAVEL.ADS.TargetAd
 {
-	public enum ModelType
-	{
-		Interstitial
-	}
+    public enum ModelType
+    {
+        Interstitial
+    }
 
-	public enum AdContent
-	{
-		Any
-	}
+    public enum AdContent
+    {
+        Any
+    }
 }
