@@ -117,7 +117,7 @@ namespace UnityEngine.UI
 namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay }
-    public enum TextAnchor { UpperCenter, MiddleCenter }
+    public enum TextAnchor { UpperCenter }
 
     public sealed class Canvas : Behaviour
     {
