@@ -285,7 +285,7 @@ namespace OBTAVEL
 				bundleInputRect.anchorMin = new Vector2(0, 1.0f);
 				bundleInputRect.anchorMax = Vector2.one;
 
-				float textHeight = (bundleInput.text.Split('\n').Length - 1) * 35;
+				float textHeight = bundleInput.text.Split('\n').Length * 35;
 				bundleInputRect.sizeDelta = new Vector2(0, textHeight);
 				bundleInputRect.anchoredPosition = new Vector2(0, -originaLocalHeight);
 
@@ -503,7 +503,7 @@ namespace OBTAVEL
 
 			string GetMediationNameOnly(AdNetwork net, AdType src)
 			{
-				string mediName = AdsInterop.manager.GetMediationAdapterClassName(net, src);
+				string mediName = AdsInterop.manager?.GetMediationAdapterClassName(net, src);
 				if (!string.IsNullOrEmpty(mediName))
 					return mediName.Substring(mediName.LastIndexOf('.') + 1);
 
