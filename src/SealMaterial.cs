@@ -36,8 +36,10 @@ public class SealMaterial : BaseInstrument
 
     public void ShowMaterialHelper()
     {
-        // The scale captured here is what the pulse restores afterwards. Three 0.5 s loops of
-        // growing to 1.1x, then the indicator hides.
+        // A pulse still running is completed first, so it restores its rest scale before that is
+        // captured here as what this pulse restores afterwards. Three 0.5 s loops of growing to
+        // 1.1x, then the indicator hides.
+        _helperIndicator.transform.DOKill(true);
         _startIndicatorScale = _helperIndicator.transform.localScale;
         _helperIndicator.enabled = true;
         _helperIndicator.transform.DOScale(_helperIndicator.transform.localScale * 1.1f, 0.5f).SetLoops(3)

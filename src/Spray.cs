@@ -75,6 +75,7 @@ public class Spray : MonoBehaviour
         // tweens localPosition under that parent.
         _startPosition = transform.localPosition;
         _startScale = transform.localScale;
+        IsOnTray = false;
         OnSprayTouched?.Invoke(this);
         ChangeChildrensSpriteSettings(10, "God");
         _shadow.SetActive(false);

@@ -316,7 +316,7 @@ public class Syringe : BaseInstrument
             {
                 UsingStateOfInstument = InstrumentState.AvaliableToWork;
             }
-            else if (UsingStateOfInstument != InstrumentState.AvaliableToWork)
+            else if (UsingStateOfInstument == InstrumentState.AvaliableToWork)
             {
                 UsingStateOfInstument = InstrumentState.TreatmentEnd;
             }

@@ -76,6 +76,8 @@ public class ToothbrushHead : MonoBehaviour
         {
             // Release stops brushing at once.
             isMoving = false;
+            if (AudioController.IsSoundPlaying("toothbrush"))
+                AudioController.StopSound("toothbrush");
             firstTouchPosition = Vector2.zero;
             lastTouchPosition = Vector2.zero;
         }

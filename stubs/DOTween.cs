@@ -86,9 +86,13 @@ namespace DG.Tweening
             frame++;
         }
 
-        internal static void Kill(object target)
+        internal static void Kill(object target, bool complete)
         {
-            foreach (var t in tweens.Where(t => t.target == target)) t.killed = true;
+            foreach (var t in tweens.Where(t => t.target == target && !t.killed).ToList())
+            {
+                t.killed = true;
+                if (complete) { t.apply(1); t.onComplete?.Invoke(); }
+            }
         }
     }
 
@@ -123,8 +127,8 @@ namespace DG.Tweening
         public static Tween DOFade(this SpriteRenderer r, float end, float d) =>
             DOTween.Add(r, () => r.color.a, a => r.color = new Color(r.color.r, r.color.g, r.color.b, a), end, d, Lerp);
 
-        /// <summary>Stops the target's tweens where they stand, without completing them.</summary>
-        public static void DOKill(this Component target) => DOTween.Kill(target);
+        /// <summary>Stops the target's tweens where they stand or, with complete, at their end with OnComplete.</summary>
+        public static void DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
 
         static float Lerp(float a, float b, float k) => a + (b - a) * k;
     }

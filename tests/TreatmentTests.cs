@@ -172,8 +172,6 @@ public class TreatmentTests : EngineTest
         Assert.True(Needed("LocalSyringe"));
         gums.Clear();
         Assert.False(Needed("LocalSyringe"));
-        Assert.Equal(InstrumentState.NotAvaliableToWork, Find<Syringe>("LocalSyringe").UsingStateOfInstument);
-        Assert.False(Needed("LocalSyringe"));
         Assert.Equal(InstrumentState.TreatmentEnd, Find<Syringe>("LocalSyringe").UsingStateOfInstument);
 
         Assert.False(Needed("Toothbrush"));
