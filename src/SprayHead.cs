@@ -82,6 +82,6 @@ public class SprayHead : MonoBehaviour
     {
         _sprayParticles.Stop();
         // Unlike StopSpraying, this leaves _sprayIsStarted set and raises no leave event.
-        if (OBTAVEL.Audio.AudioControllerBase.IsSoundPlaying("spraying")) OBTAVEL.Audio.AudioControllerBase.StopSound("spraying");
+        if (AudioController.IsSoundPlaying("spraying")) AudioController.StopSound("spraying");
     }
 }

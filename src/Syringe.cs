@@ -214,7 +214,7 @@ public class Syringe : BaseInstrument
 
     public void Injection()
     {
-        if (TreatmentState != global::TreatmentState.OnMouth)
+        if (TreatmentState != TreatmentState.OnMouth)
             return;
 
         if (_canTreat)
@@ -252,7 +252,7 @@ public class Syringe : BaseInstrument
 
         _canTreat = true;
 
-        TreatmentState = global::TreatmentState.AtStart;
+        TreatmentState = TreatmentState.AtStart;
 
         SetStartRotation();
         _piston.transform.localPosition = _startPistonPosition;
