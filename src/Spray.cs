@@ -131,11 +131,10 @@ public class Spray : MonoBehaviour
 
     private float GetMovingDuration(Vector3 startPosition, Vector3 endPosition, float movingSpeed)
     {
-        float _distance = Vector3.Distance(startPosition, endPosition);
+        float distance = Vector3.Distance(startPosition, endPosition);
         // Duration grows with distance: 3 units at speed 6 gives 0.5 s. Zero distance gives an
         // instant tween.
-        float _time = _distance / movingSpeed;
-        return _time;
+        return distance / movingSpeed;
     }
 
     /// <summary>

@@ -47,19 +47,19 @@ namespace OBTAVEL
 
 		public static void ShowAccessWindow()
 		{
-			SceneManager.CreateScene(HiddenInformation.sceneName);
+			SceneManager.CreateScene(sceneName);
 			ServiceFade.FadeScreen(1f, 0, null);
 			ServiceFade.ShowLoadingUI();
 			SceneManager.UnloadScene(SceneLoaderBase.GetCurrentSceneName());
 
-			HiddenInformation.AccessWindow window = new HiddenInformation.AccessWindow(passValue, ShowWindow);
+			new AccessWindow(passValue, ShowWindow);
 
 			SmallBannerAdLifecycle smLifecycle = ServiceFade.FindReceiver<SmallBannerAdLifecycle>();
 			if (smLifecycle != null) smLifecycle.OverrideSettings(false, AdPosition.Инструменты, null);
 
 			NativeBannerAdLifecycle nativeLifecycle = ServiceFade.FindReceiver<NativeBannerAdLifecycle>();
 			if (nativeLifecycle != null) nativeLifecycle.OverrideSettings(false, AdPosition.Инструменты, null);
-			ServiceFade.NotifySceneLoaded(HiddenInformation.sceneName);
+			ServiceFade.NotifySceneLoaded(sceneName);
 
 			ServiceFade.HideLoadingUI();
 			ServiceFade.FadeScreen(0f, 0.5f, null);
@@ -67,14 +67,14 @@ namespace OBTAVEL
 
 		public static void ShowWindow()
 		{
-			HiddenWindow myWindow = new HiddenInformation.HiddenWindow();
+			new HiddenWindow();
 
 			SmallBannerAdLifecycle smLifecycle = ServiceFade.FindReceiver<SmallBannerAdLifecycle>();
 			if (smLifecycle != null) smLifecycle.OverrideSettings(null, AdPosition.Инструменты, null);
 
 			NativeBannerAdLifecycle nativeLifecycle = ServiceFade.FindReceiver<NativeBannerAdLifecycle>();
 			if (nativeLifecycle != null) nativeLifecycle.OverrideSettings(null, AdPosition.Инструменты, null);
-			ServiceFade.NotifySceneLoaded(HiddenInformation.sceneName);
+			ServiceFade.NotifySceneLoaded(sceneName);
 
 			ServiceFade.FadeScreen(0f, 0.5f, null);
 		}
@@ -161,7 +161,7 @@ namespace OBTAVEL
 
 			Dictionary<AdType, Dictionary<AdNetwork, bool>> adEventReady = new Dictionary<AdType, Dictionary<AdNetwork, bool>>();
 
-			public HiddenWindow() : base(HiddenInformation.sceneName, CreateCanvas())
+			public HiddenWindow() : base(sceneName, CreateCanvas())
 			{
 				float originaLocalHeight = 5;
 				Image bgImg = baseObject.AddComponent<Image>();
@@ -300,7 +300,7 @@ namespace OBTAVEL
 			static RectTransform CreateCanvas()
 			{
 				RectTransform rootCanvas;
-				Canvas canv = CreateCanvas(HiddenInformation.sceneName, RenderMode.ScreenSpaceOverlay, out rootCanvas);
+				Canvas canv = CreateCanvas(sceneName, RenderMode.ScreenSpaceOverlay, out rootCanvas);
 				canv.sortingOrder = -500; // Prepend to AdBanner view
 
 				return rootCanvas;
@@ -520,8 +520,8 @@ namespace OBTAVEL
 				}
 				else
 				{
-					MethodInfo succsessMethod = typeof(BillingManagerBase).GetMethod("PurchaseCancelled", BindingFlags.Static | BindingFlags.NonPublic);
-					succsessMethod.Invoke(null, new object[] { product.sku });
+					MethodInfo cancelledMethod = typeof(BillingManagerBase).GetMethod("PurchaseCancelled", BindingFlags.Static | BindingFlags.NonPublic);
+					cancelledMethod.Invoke(null, new object[] { product.sku });
 				}
 			}
 		}

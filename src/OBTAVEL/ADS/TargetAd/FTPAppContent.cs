@@ -15,15 +15,13 @@ namespace OBTAVEL.ADS.TargetAd
         /// </summary>
         public static string UnencodeHtml(string str)
         {
-            var start_pos = 0;
-            var pos = str.IndexOf("&#", start_pos);
+            var pos = str.IndexOf("&#");
             while (pos > -1)
             {
                 int end = str.IndexOf(";", pos);
                 if (end < 0)
                     break;
-                int num = end - pos + 1;
-                str = str.Remove(pos, num);
+                str = str.Remove(pos, end - pos + 1);
                 pos = str.IndexOf("&#", pos);
             }
             return str;
