@@ -21,7 +21,7 @@ public class SealState : MonoBehaviour
 	public void Activate(Tooth attachedTooth)
 	{
 		AttachedTooth = attachedTooth;
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		SpRenderer = GetComponent<SpriteRenderer>();
 		// Alpha starts at 0, so the patch is transparent until faded in.
 		LightedColor = new Color(1f, 1f, 1f, 0f);
@@ -29,10 +29,10 @@ public class SealState : MonoBehaviour
 
 	public void ActivateSeal(Sprite SealedSprite)
 	{
-		SpriteRenderer component = GetComponent<SpriteRenderer>();
-		component.enabled = true;
-		component.sprite = SealedSprite;
-		component.color = new Color(1f, 1f, 1f, 0f);
+		SpriteRenderer sealRenderer = GetComponent<SpriteRenderer>();
+		sealRenderer.enabled = true;
+		sealRenderer.sprite = SealedSprite;
+		sealRenderer.color = new Color(1f, 1f, 1f, 0f);
 		HasSeaed = true;
 		CanLight = true;
 		// SpRenderer is assigned only in Activate, so Activate must run before ActivateSeal. The
